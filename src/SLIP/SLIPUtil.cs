@@ -86,6 +86,9 @@ namespace DiveCANNetwork.SLIP
                         // check the next char to see if it's an
                         // ESC_END, or ESC_ESC mark
                         i += 1; // skip ESC
+                        // an ESC as the last byte is a frame cut short
+                        if (i >= data.Length)
+                            return null;
                         switch (data[i])
                         { // check next char
                             case ESC_END:

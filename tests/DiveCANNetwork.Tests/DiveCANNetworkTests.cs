@@ -22,6 +22,7 @@ namespace DiveCANNetwork.Tests
             Assert.Equal(new byte[] { 0x05 }, SLIPUtil.Decode(new byte[] { 0xC0, 0xC0, 0x05, 0xC0 }));
             Assert.Equal(new byte[] { 0x01 }, SLIPUtil.Decode(new byte[] { 0x01, 0xC0, 0x02, 0xC0 }));
             Assert.Null(SLIPUtil.Decode(new byte[] { 0x01, 0x02 }));
+            Assert.Null(SLIPUtil.Decode(new byte[] { 0x01, 0xDB }));
             Assert.Null(SLIPUtil.Decode(new byte[0]));
         }
     }
