@@ -8,7 +8,7 @@ namespace DiveCANNetwork.UDS
     /// </summary>
     public class RequestTransferExitMessage : EventArgs
     {
-        private const int SERVICE_ID = 0x37;
+        private const int SERVICE_ID = ServiceMessage.RequestTransferExit;
 
         private byte[] _paramRecords;
 

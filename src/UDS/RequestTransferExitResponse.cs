@@ -8,7 +8,7 @@ namespace DiveCANNetwork.UDS
     /// </summary>
     public class RequestTransferExitResponse : EventArgs
     {
-        private const int SERVICE_ID = 0x77;
+        private const int SERVICE_ID = ServiceMessage.RequestTransferExitResponse;
 
         private byte[] _paramRecords;
 
