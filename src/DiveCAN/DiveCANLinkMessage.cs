@@ -70,8 +70,8 @@ namespace DiveCANNetwork.DiveCAN
         {
             if ((dataGram == null) || (dataGram.Length < 4))
                 return null;
-            int sourceAddress = (int)dataGram[0];
-            int targetAddress = (int)dataGram[1];
+            int sourceAddress = dataGram[0];
+            int targetAddress = dataGram[1];
             int dataLength = dataGram[2];
             int messageType = dataGram[3];
             // A length of 0 is rejected because it must at least cover the type byte. The length

@@ -36,12 +36,12 @@ namespace DiveCANNetwork.SLIP
                 switch (data[i])
                 {
                     case END:
-                        dataOut[sendCharNdx++] = (byte)ESC;
-                        dataOut[sendCharNdx++] = (byte)ESC_END;
+                        dataOut[sendCharNdx++] = ESC;
+                        dataOut[sendCharNdx++] = ESC_END;
                         break;
                     case ESC:
-                        dataOut[sendCharNdx++] = (byte)ESC;
-                        dataOut[sendCharNdx++] = (byte)ESC_ESC;
+                        dataOut[sendCharNdx++] = ESC;
+                        dataOut[sendCharNdx++] = ESC_ESC;
                         break;
                     default:
                         dataOut[sendCharNdx++] = data[i];
@@ -49,7 +49,7 @@ namespace DiveCANNetwork.SLIP
                 }
             }
             // Only a trailing END is written; no leading END is added.
-            dataOut[sendCharNdx++] = (byte)END;
+            dataOut[sendCharNdx++] = END;
             Array.Resize(ref dataOut, sendCharNdx);
             return dataOut;
         }

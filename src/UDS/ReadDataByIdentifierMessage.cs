@@ -31,7 +31,7 @@ namespace DiveCANNetwork.UDS
         public static ReadDataByIdentifierMessage Parse(byte[] dataGram) {
             // Bytes after the third are ignored.
             if ((dataGram != null) && (dataGram[0] == SERVICE_MESSAGE_ID) && (dataGram.Length >= 3)) {
-                return new ReadDataByIdentifierMessage((int)(dataGram[2] | dataGram[1] << 8));
+                return new ReadDataByIdentifierMessage(dataGram[2] | dataGram[1] << 8);
             }
             return null;
         }

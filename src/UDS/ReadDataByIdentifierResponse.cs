@@ -43,7 +43,7 @@ namespace DiveCANNetwork.UDS
         public static ReadDataByIdentifierResponse Parse(byte[] dataGram) {
             // At least four bytes are required, so a reply whose records are empty parses to null.
             if ((dataGram != null) && (dataGram[0] == SERVICE_MESSAGE_ID) && (dataGram.Length >= 4)) {
-                int dataIdentifier = (int)(dataGram[2] | dataGram[1] << 8);
+                int dataIdentifier = dataGram[2] | dataGram[1] << 8;
                 // Everything after the identifier is record data, so a 6-byte datagram gives 3
                 // record bytes.
                 var dataRecords = new byte[dataGram.Length - 3];

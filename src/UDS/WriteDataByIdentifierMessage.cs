@@ -44,7 +44,7 @@ namespace DiveCANNetwork.UDS
         public static WriteDataByIdentifierMessage Parse(byte[] dataGram) {
             // At least four bytes are required, so at least one record byte must be present.
             if ((dataGram != null) && (dataGram[0] == SERVICE_MESSAGE_ID) && (dataGram.Length >= 4)) {
-                int dataIdentifier = (int)(dataGram[2] | dataGram[1] << 8);
+                int dataIdentifier = dataGram[2] | dataGram[1] << 8;
                 var dataRecords = new byte[dataGram.Length - 3];
                 Array.Copy(dataGram, 3, dataRecords, 0, dataRecords.Length);
                 return new WriteDataByIdentifierMessage(dataIdentifier, dataRecords);

@@ -30,7 +30,7 @@ namespace DiveCANNetwork.UDS
         public static WriteDataByIdentifierResponse Parse(byte[] dataGram) {
             // Bytes after the third are ignored.
             if ((dataGram != null) && (dataGram[0] == SERVICE_MESSAGE_ID) && (dataGram.Length >= 3)) {
-                return new WriteDataByIdentifierResponse((int)(dataGram[2] | dataGram[1] << 8));
+                return new WriteDataByIdentifierResponse(dataGram[2] | dataGram[1] << 8);
             }
             return null;
         }
