@@ -78,9 +78,8 @@ public class BitBuddy
     }
 
     public static string ShowBits(byte[] target) {
-        int N = target.Length;
         string result = "";
-        for (int i = 0; i < N; i++) {
+        for (int i = 0; i < target.Length; i++) {
             result += ShowBits(target[i]) + " ";
         }
         return result;
