@@ -6,13 +6,13 @@ namespace DiveCANNetwork.UDS
     /// </summary>
     public class ServiceMessage
     {
-        public const int ReadDataByIdentifier = 0x22; // 0x22
-        public const int WriteDataByIdentifier = 0x2E; // 0x2E
-        public const int RequestDownload = 0x34; // 0x34
+        public const int ReadDataByIdentifier = 0x22;
+        public const int WriteDataByIdentifier = 0x2E;
+        public const int RequestDownload = 0x34;
         public const int RequestDownloadResponse = 0x74;
-        public const int RequestUpload = 0x35; // 0x35
-        public const int TransferData = 0x36; // 0x36
-        public const int RequestTransferExit = 0x37; // 0x37
+        public const int RequestUpload = 0x35;
+        public const int TransferData = 0x36;
+        public const int RequestTransferExit = 0x37;
 
         public const int ReadDataByIdentifierResponse = 0x62;
         public const int WriteDataByIdentifierResponse = 0x6E;
