@@ -73,7 +73,7 @@ public class BitBuddy
     /// Takes count bits starting offset bits up from the least significant bit. For example, 0xB4
     /// with offset 4 and count 4 gives 0xB.
     /// </summary>
-    public static int GetBits3(byte b, int offset, int count) {
+    public static int GetBits(byte b, int offset, int count) {
         return ((b >> offset) & ((1 << count) - 1));
     }
 

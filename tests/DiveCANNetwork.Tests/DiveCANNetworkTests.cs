@@ -182,7 +182,7 @@ namespace DiveCANNetwork.Tests
             Assert.Equal(0, BitBuddy.ByteLength(0));
             Assert.Equal(2, BitBuddy.ByteLength(256));
             Assert.Equal(9, BitBuddy.BitLength(256));
-            Assert.Equal(0xB, BitBuddy.GetBits3(0xB4, 4, 4));
+            Assert.Equal(0xB, BitBuddy.GetBits(0xB4, 4, 4));
             Assert.Equal("00000101", BitBuddy.ShowBits((byte)5));
             Assert.Equal("00000101 11111111 ", BitBuddy.ShowBits(new byte[] { 0x05, 0xFF }));
         }
