@@ -8,8 +8,8 @@ namespace DiveCANNetwork.UDS
         /// <summary>
         /// Model number text is split across two consecutive slots.
         /// </summary>
-        public const int MODEL_NUMER_ASCII_1 = 350;
-        public const int MODEL_NUMER_ASCII_2 = 351;
+        public const int MODEL_NUMBER_ASCII_1 = 350;
+        public const int MODEL_NUMBER_ASCII_2 = 351;
         
         public const int BEZEL_COLOUR = 354;
         public const int CHASSIS_COLOUR = 355;
